@@ -158,6 +158,7 @@ namespace VelmeRix
             {
                 Debug.LogWarning("Tried to Init ads second time");
             }
+            Initialized = true;
             // Client-side callbacks make the SDK raise the rewarded event on the device, and the
             // reward flow below relies on that event.
             IronSourceConfig.Instance.setClientSideCallbacks(true);
