@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using VelmeRix;
 using Xunit;
 
 // The tests share the singleton and the SDK's static events, so they stay in this one class (one collection).
-// A second Init may run before any test, subscribing every handler twice: results are compared without repeats.
 public class IronSourceManagerTests
 {
     private IronSourceManager _ads = IronSourceManager.Instance;
@@ -22,7 +20,9 @@ public class IronSourceManagerTests
     {
         IronSource.Agent.RewardedVideoAvailable = true;
         IronSource.Agent.InterstitialReady = false;
+        IronSource.Agent.InterstitialFailsToShow = false;
         IronSource.Agent.OfferwallAvailable = true;
+        IronSource.Agent.BannerAvailable = true;
         IronSource.Agent.RewardedVideoEnding = IronSource.VideoEnding.Watched;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         AudioListener.volume = 1;
@@ -81,11 +81,15 @@ public class IronSourceManagerTests
             Assert.False(IronSource.Agent.BannerLoaded);
 
             Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+            IronSource.Agent.BannerAvailable = false;
+            _ads.LoadBanner(IronSourceBannerSize.BANNER, IronSourceBannerPosition.BOTTOM);
+            Assert.False(_ads.IsAlreadyLoaded);
+            IronSource.Agent.BannerAvailable = true;
             _ads.LoadBanner(IronSourceBannerSize.BANNER, IronSourceBannerPosition.BOTTOM);
             Assert.True(_ads.IsShowedBanner);
             Assert.True(_ads.IsAlreadyLoaded);
             Assert.True(IronSource.Agent.BannerShown);
-            Assert.Equal(new[] { "loaded" }, _calls.Distinct());
+            Assert.Equal(new[] { "loaded" }, _calls);
 
             _ads.HideBanner();
             Assert.False(_ads.IsShowedBanner);
@@ -103,7 +107,7 @@ public class IronSourceManagerTests
             _ads.RemoveBanner();
             Assert.False(IronSource.Agent.BannerLoaded);
             _ads.LoadBanner(IronSourceBannerSize.BANNER, IronSourceBannerPosition.BOTTOM);
-            Assert.Equal(new[] { "loaded" }, _calls.Distinct());
+            Assert.Equal(new[] { "loaded" }, _calls);
         }
         finally
         {
@@ -136,17 +140,24 @@ public class IronSourceManagerTests
         Assert.Equal(0, volumeWhileShowing);
         Assert.Equal(new[] { "True" }, _calls);
         Assert.Equal(1, AudioListener.volume);
+
+        _calls.Clear();
+        IronSource.Agent.InterstitialFailsToShow = true;
+        _ads.PreloadInterstitial();
+        _ads.ShowInterstitial(Record);
+        Assert.Equal(new[] { "False" }, _calls);
     }
 
     [Theory]
     [InlineData(IronSource.VideoEnding.Watched, new[] { "True" })]
     [InlineData(IronSource.VideoEnding.Skipped, new[] { "False" })]
-    [InlineData(IronSource.VideoEnding.RewardAfterClose, new[] { "False", "True" })]
+    [InlineData(IronSource.VideoEnding.RewardAfterClose, new[] { "True" })]
+    [InlineData(IronSource.VideoEnding.FailsToShow, new[] { "False" })]
     public void RewardedVideoCallsBackHowTheViewerEndedIt(IronSource.VideoEnding ending, string[] expected)
     {
         IronSource.Agent.RewardedVideoEnding = ending;
         _ads.ShowVideoForReward(Record);
-        Assert.Equal(expected, _calls.Distinct());
+        Assert.Equal(expected, _calls);
         Assert.Equal(1, AudioListener.volume);
         Assert.False(_ads.IsLocked);
     }

@@ -42,13 +42,14 @@ namespace VelmeRix
         public bool IsLocked = false;
         public bool IsRewarded = false;
         public bool isClosed = false;
+        private bool isEnded = false;
         private IronSourceManager() { }
 
         public void InitRewardCallbacks()
         {
             // A close and a reward can arrive in either order. If the reward came first,
-            // IsRewarded holds it until this close. With no reward by now, the ad counts as
-            // failed.
+            // IsRewarded holds it until this close. With no reward by now and a video that did
+            // not play to its end, the ad counts as failed.
             IronSourceEvents.onRewardedVideoAdClosedEvent += () =>
             {
                 isClosed = true;
@@ -59,7 +60,7 @@ namespace VelmeRix
                     IsRewarded = true;
                     RewardedAdCompletedHandler();
                 }
-                else {
+                else if (!isEnded) {
                     RewardedAdFailedHandler();
                 }
                 
@@ -69,6 +70,7 @@ namespace VelmeRix
             IronSourceEvents.onRewardedVideoAdEndedEvent += () =>
             {
                 IsLocked = false;
+                isEnded = true;
                 Debug.Log("OnRewardedVideoAdEndedEvent");
             };
 
@@ -79,6 +81,7 @@ namespace VelmeRix
                 // deciding this one's outcome.
                 isClosed = false;
                 IsRewarded = false;
+                isEnded = false;
                 Debug.Log("OnRewardedVideoAdOpenedEvent");
             };
 
@@ -101,6 +104,7 @@ namespace VelmeRix
             IronSourceEvents.onRewardedVideoAdShowFailedEvent += (error) =>
             {
                 Debug.Log("OnRewardedVideoAdShowFailedEvent: " + error.getErrorCode() + ", " + error.getDescription());
+                RewardedAdFailedHandler();
             };
             IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += (flag) =>
             {
@@ -122,7 +126,7 @@ namespace VelmeRix
                 // Closing an interstitial or failing to show one both restore sound, because
                 // MuteGame ran before showInterstitial.
                 Debug.Log("OnInterstitialAdClosedEvent");
-                UnmuteGame();
+                InterstitialAdCompletedHandler();
             };
             IronSourceEvents.onInterstitialAdLoadFailedEvent += (error) =>
             {
@@ -141,6 +145,11 @@ namespace VelmeRix
             {
                 Debug.Log("OnInterstitialAdShowFailedEvent: " + error.getErrorCode() + ", " + error.getDescription());
                 UnmuteGame();
+                if (finishedInterstitialCallback != null)
+                {
+                    finishedInterstitialCallback(false);
+                    finishedInterstitialCallback = null;
+                }
             };
             IronSourceEvents.onInterstitialAdShowSucceededEvent += () =>
             {
@@ -149,14 +158,15 @@ namespace VelmeRix
         }
 
         /// <summary>
-        /// Each call adds handlers to the static SDK events. A repeat call only logs a warning
-        /// before subscribing again.
+        /// Adds handlers to the static SDK events. A repeat call logs a warning and subscribes
+        /// nothing more.
         /// </summary>
         public void Init()
         {
             if (Initialized)
             {
                 Debug.LogWarning("Tried to Init ads second time");
+                return;
             }
             Initialized = true;
             // Client-side callbacks make the SDK raise the rewarded event on the device, and the
@@ -255,10 +265,7 @@ namespace VelmeRix
             if (IsRewardVideoAvailable && Application.internetReachability != NetworkReachability.NotReachable)
             {
                 IsLocked = true;
-                if (callback != null)
-                {
-                    finishedRewardedCallback = callback;
-                }
+                finishedRewardedCallback = callback;
                 MuteGame();
                 IronSource.Agent.showRewardedVideo();
             }
@@ -303,8 +310,8 @@ namespace VelmeRix
             if (finishedInterstitialCallback != null)
             {
                 finishedInterstitialCallback(true);
-                // The interstitial callback is cleared after one use, so a later rewarded event
-                // does not invoke it again.
+                // The interstitial callback is cleared after one use, so the close after a rewarded
+                // event does not invoke it again.
                 finishedInterstitialCallback = null;
             }
         }
@@ -343,6 +350,8 @@ namespace VelmeRix
         private void BannerAdFailed(IronSourceError error)
         {
             Debug.Log("Banner Ad failed");
+            IsAlreadyLoaded = false;
+            IsShowedBanner = false;
         }
 
         private void OfferwallAdCreditedEvent(Dictionary<string, object> dict)

@@ -9,14 +9,17 @@ public class IronSource
     {
         Watched,
         Skipped,
-        RewardAfterClose
+        RewardAfterClose,
+        FailsToShow
     }
 
     public static IronSource Agent = new IronSource();
 
     public bool RewardedVideoAvailable = true;
     public bool OfferwallAvailable = true;
+    public bool BannerAvailable = true;
     public bool InterstitialReady = false;
+    public bool InterstitialFailsToShow = false;
     public bool BannerLoaded = false;
     public bool BannerShown = false;
     public VideoEnding RewardedVideoEnding = VideoEnding.Watched;
@@ -40,6 +43,14 @@ public class IronSource
 
     public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position)
     {
+        if (!BannerAvailable)
+        {
+            if (IronSourceEvents.onBannerAdLoadFailedEvent != null)
+            {
+                IronSourceEvents.onBannerAdLoadFailedEvent(new IronSourceError(606, "No banner to load"));
+            }
+            return;
+        }
         BannerLoaded = true;
         BannerShown = true;
         Raise(IronSourceEvents.onBannerAdLoadedEvent);
@@ -69,7 +80,7 @@ public class IronSource
 
     public void showInterstitial()
     {
-        if (!InterstitialReady)
+        if (!InterstitialReady || InterstitialFailsToShow)
         {
             if (IronSourceEvents.onInterstitialAdShowFailedEvent != null)
             {
@@ -79,13 +90,12 @@ public class IronSource
         }
         InterstitialReady = false;
         Raise(IronSourceEvents.onInterstitialAdShowSucceededEvent);
-        Raise(IronSourceEvents.onInterstitialAdRewardedEvent);
         Raise(IronSourceEvents.onInterstitialAdClosedEvent);
     }
 
     public void showRewardedVideo()
     {
-        if (!RewardedVideoAvailable)
+        if (!RewardedVideoAvailable || RewardedVideoEnding == VideoEnding.FailsToShow)
         {
             if (IronSourceEvents.onRewardedVideoAdShowFailedEvent != null)
             {
