@@ -45,10 +45,7 @@ public class IronSource
     {
         if (!BannerAvailable)
         {
-            if (IronSourceEvents.onBannerAdLoadFailedEvent != null)
-            {
-                IronSourceEvents.onBannerAdLoadFailedEvent(new IronSourceError(606, "No banner to load"));
-            }
+            Raise(IronSourceEvents.onBannerAdLoadFailedEvent, new IronSourceError(606, "No banner to load"));
             return;
         }
         BannerLoaded = true;
@@ -82,10 +79,7 @@ public class IronSource
     {
         if (!InterstitialReady || InterstitialFailsToShow)
         {
-            if (IronSourceEvents.onInterstitialAdShowFailedEvent != null)
-            {
-                IronSourceEvents.onInterstitialAdShowFailedEvent(new IronSourceError(509, "No interstitial is ready"));
-            }
+            Raise(IronSourceEvents.onInterstitialAdShowFailedEvent, new IronSourceError(509, "No interstitial is ready"));
             return;
         }
         InterstitialReady = false;
@@ -97,10 +91,7 @@ public class IronSource
     {
         if (!RewardedVideoAvailable || RewardedVideoEnding == VideoEnding.FailsToShow)
         {
-            if (IronSourceEvents.onRewardedVideoAdShowFailedEvent != null)
-            {
-                IronSourceEvents.onRewardedVideoAdShowFailedEvent(new IronSourceError(509, "No rewarded video is available"));
-            }
+            Raise(IronSourceEvents.onRewardedVideoAdShowFailedEvent, new IronSourceError(509, "No rewarded video is available"));
             return;
         }
         Raise(IronSourceEvents.onRewardedVideoAdOpenedEvent);
@@ -145,6 +136,14 @@ public class IronSource
         if (handler != null)
         {
             handler();
+        }
+    }
+
+    private static void Raise(IronSourceEvents.AdErrorDelegate handler, IronSourceError error)
+    {
+        if (handler != null)
+        {
+            handler(error);
         }
     }
 }
