@@ -57,7 +57,6 @@ namespace VelmeRix
                 IsLocked = false;
                 if (IsRewarded)
                 {
-                    IsRewarded = true;
                     RewardedAdCompletedHandler();
                 }
                 else if (!isEnded) {
