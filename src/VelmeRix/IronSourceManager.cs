@@ -76,7 +76,7 @@ namespace VelmeRix
 
             IronSourceEvents.onRewardedVideoAdOpenedEvent += () =>
             {
-                // Clearing both flags on open keeps state from the previous rewarded ad from
+                // Clearing these flags on open keeps state from the previous rewarded ad from
                 // deciding this one's outcome.
                 isClosed = false;
                 IsRewarded = false;
