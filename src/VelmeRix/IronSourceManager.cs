@@ -109,10 +109,6 @@ namespace VelmeRix
             {
                 Debug.Log("OnRewardedVideoAvailabilityChangedEvent: flag: " + flag);
             };
-            IronSourceEvents.onRewardedVideoAdShowFailedEvent += (error) =>
-            {
-                Debug.Log("OnRewardedVideoAdShowFailedEvent: " + error.getErrorCode() + ", " + error.getDescription());
-            };
         }
         public void InitInterstitialCallbacks()
         {
