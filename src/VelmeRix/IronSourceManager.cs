@@ -362,8 +362,7 @@ namespace VelmeRix
 
         public void ShowOfferwall()
         {
-            bool isAvailable = IronSource.Agent.isOfferwallAvailable();
-            if (isAvailable)
+            if (IronSource.Agent.isOfferwallAvailable())
             {
                 IronSource.Agent.showOfferwall();
             }
